@@ -18,7 +18,7 @@ public class Heroine : MonoBehaviour
     public bool leaderBoom;
 
     //Heroine
-    public enum ActionState { Walking, UpperLoveAttack, LowerLoveAttack, Battle};
+    public enum ActionState { Walking, UpperLoveAttack, LowerLoveAttack, Battle, Dead};
 
     public ActionState HeroineState;
 
