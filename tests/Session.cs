@@ -39,6 +39,19 @@ sealed class Session : IDisposable
         return done();
     }
 
+    /// <summary>Beams until a man is shocked and waits for his catch, until she has caught that many more.</summary>
+    public bool Catch(int count, float seconds = 30)
+    {
+        int goal = Game.manCount + count;
+        for (float t = 0; t < seconds && Game.manCount < goal; t += 0.5f)
+        {
+            Do("tap UpperHitButton", "wait 0.45");
+            int before = Game.manCount;
+            if (Heroine.SeeOneMan) WaitUntil(() => Game.manCount > before, 8);
+        }
+        return Game.manCount == goal;
+    }
+
     public bool WaitUntil(Func<bool> done, float seconds)
     {
         for (float t = 0; t < seconds && !done(); t += 0.1f) Do("wait 0.1");
