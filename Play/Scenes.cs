@@ -353,6 +353,7 @@ static class Scenes
         var left = new Gate[5];
         for (int f = 1; f <= 4; f++)
         {
+            Obj("Corridor", root, -120, floorY[f] - 30).Sprite();
             right[f] = Button("Gate", root, 440, floorY[f], 20).Add<Gate>(g => g.isRight = true);
             left[f] = Button("Gate", root, -680, floorY[f], 20).Add<Gate>(g => g.isRight = false);
         }

@@ -1,6 +1,5 @@
 // Plain stand-in for the ad service's plug-in (the service is not rebuilt): Show prints
 // `banner <adUnitId> <size> <position>` where the banner would appear.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -17,14 +16,10 @@ namespace GoogleMobileAds.Api
 
     public sealed class AdRequest
     {
-        readonly List<string> testDevices;
-        AdRequest(List<string> testDevices) { this.testDevices = testDevices; }
-
         public sealed class Builder
         {
-            readonly List<string> testDevices = new List<string>();
-            public Builder AddTestDevice(string deviceId) { testDevices.Add(deviceId); return this; }
-            public AdRequest Build() { return new AdRequest(testDevices); }
+            public Builder AddTestDevice(string deviceId) { return this; }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
@@ -33,7 +28,6 @@ namespace GoogleMobileAds.Api
         readonly string adUnitId;
         readonly AdSize size;
         readonly AdPosition position;
-        AdRequest request;
 
         public BannerView(string adUnitId, AdSize size, AdPosition position)
         {
@@ -42,7 +36,7 @@ namespace GoogleMobileAds.Api
             this.position = position;
         }
 
-        public void LoadAd(AdRequest request) { this.request = request; }
+        public void LoadAd(AdRequest request) { }
 
         public void Show() { Host.Out.WriteLine("banner " + adUnitId + " " + size + " " + position); }
     }

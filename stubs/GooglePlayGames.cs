@@ -27,13 +27,12 @@ namespace GooglePlayGames
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (player.authenticated && (!best.TryGetValue(board, out long old) || score > old)) best[board] = score;
-            callback(player.authenticated);
+            if (!best.TryGetValue(board, out long old) || score > old) best[board] = score;
+            callback(true);
         }
 
         public void ShowLeaderboardUI()
         {
-            if (!player.authenticated) return;
             foreach (KeyValuePair<string, long> board in best) Host.Out.WriteLine("leaderboard " + board.Key + " " + board.Value);
         }
 
