@@ -174,8 +174,8 @@ static class Scenes
     static void Opening()
     {
         DataManager data = new GameObject("DataManager").Add<DataManager>();
-        data.AchievementDatas = new[] { "Luckygirl", "Blackjack", "Monogamy", "End0", "Baldlover", "ProGolfer" }
-            .Select((n, i) => new DataManager.Achievement { number = i, name = n }).ToArray();
+        data.AchievementDatas = new[] { ("Luckygirl", 9), ("Blackjack", 10), ("Monogamy", 8), ("End0", 8), ("Baldlover", 11), ("ProGolfer", 4) }
+            .Select(a => new DataManager.Achievement { name = a.Item1, number = a.Item2, explain = Explains[a.Item2] }).ToArray();
         data.ManInfos = new[]
         {
             Info("Man1", 10, 20, 2, 16), Info("Man2", 15, 20, 2, 16), Info("ManBald", 10, 15, 6, 10),

@@ -7,8 +7,8 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum KeyCode { Backspace = 8, Escape = 27 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum DeviceType { Handheld, Desktop }
     public enum RuntimePlatform { WindowsPlayer = 2, Android = 11 }
 
     public struct Touch
