@@ -45,14 +45,14 @@ namespace UnityEngine
         public float pitch = 1, volume = 1;
         public bool mute;
 
-        void Start(AudioClip sound)
+        void Sound(AudioClip sound)
         {
             if (!mute && enabled && sound != null && gameObject.activeInHierarchy) Host.Out.WriteLine("sound " + sound.name);
         }
 
-        public void Play() { Start(clip); }
+        public void Play() { Sound(clip); }
         public void Stop() { }
-        public void PlayOneShot(AudioClip sound) { Start(sound); }
+        public void PlayOneShot(AudioClip sound) { Sound(sound); }
     }
 
     public struct AnimatorStateInfo
