@@ -111,8 +111,7 @@ namespace UnityEngine
         {
             get
             {
-                return Host.live.Where(g => !g.destroyed && g.tag == "MainCamera" && g.activeInHierarchy)
-                    .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+                return Host.Active<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
             }
         }
 
@@ -141,9 +140,9 @@ namespace UnityEngine
         public Vector2 offset;
 
         /// <summary>The world box: centre and half extents, scaled by the object's scale.</summary>
-        void Box(out float cx, out float cy, out float hx, out float hy)
+        internal void Box(out float cx, out float cy, out float hx, out float hy)
         {
-            Vector3 p = transform.position, s = transform.worldScale;
+            Vector3 p = transform.position, s = transform.lossyScale;
             cx = p.x + offset.x * s.x;
             cy = p.y + offset.y * s.y;
             hx = Math.Abs(size.x * s.x) / 2;
