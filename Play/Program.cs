@@ -15,11 +15,17 @@ public sealed class Player
 {
     readonly TextWriter output;
 
-    public Player(TextWriter output, TextWriter log, string saveFolder)
+    /// <summary>Starts scene 0; on a phone, presses are touches and Escape is the back key.</summary>
+    public Player(TextWriter output, TextWriter log, string saveFolder, bool phone = false)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         this.output = output;
         Host.Reset(output, log, saveFolder);
+        if (phone)
+        {
+            SystemInfo.deviceType = DeviceType.Handheld;
+            Application.platform = RuntimePlatform.Android;
+        }
         Host.Composer = Scenes.Compose;
         Host.Build(Scenes.Prefabs);
         Host.LoadFirstScene();
@@ -30,9 +36,10 @@ public sealed class Player
 
     public static int Main(string[] args)
     {
-        string save = args.Length == 2 && args[0] == "--save" ? args[1]
+        int at = Array.IndexOf(args, "--save");
+        string save = at >= 0 && at + 1 < args.Length ? args[at + 1]
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "play-save");
-        var player = new Player(Console.Out, Console.Error, save);
+        var player = new Player(Console.Out, Console.Error, save, args.Contains("--phone"));
         string line;
         while (!player.Ended && (line = Console.ReadLine()) != null)
             if (!player.Command(line)) break;

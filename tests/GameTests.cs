@@ -42,9 +42,8 @@ public class GameTests
     [Fact]
     public void OnAPhoneTouchesWorkTheButtons()
     {
-        using var s = new Session();
+        using var s = new Session(phone: true);
         s.StartGame();
-        SystemInfo.deviceType = DeviceType.Handheld;
         string touched = s.Do("tap RightArrowButton", "wait 1", "show");
         Assert.InRange(X, 25, 35);
         Assert.Contains("TouchCount (", touched);

@@ -14,11 +14,11 @@ sealed class Session : IDisposable
     public readonly string Folder;
     public readonly Player Player;
 
-    public Session(string folder = null)
+    public Session(string folder = null, bool phone = false)
     {
         ownFolder = folder == null;
         Folder = folder ?? Path.Combine(Path.GetTempPath(), "play-test-" + Guid.NewGuid().ToString("N"));
-        Player = new Player(output, TextWriter.Null, Folder);
+        Player = new Player(output, TextWriter.Null, Folder, phone);
     }
 
     /// <summary>All that was printed since the start.</summary>

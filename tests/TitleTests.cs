@@ -136,8 +136,7 @@ public class TitleTests
     [Fact]
     public void OnAndroidTheEscapeKeyIsTheBackKey()
     {
-        using var s = new Session();
-        Application.platform = RuntimePlatform.Android;
+        using var s = new Session(phone: true);
         Assert.DoesNotContain("EndPannel (", s.Do("key Backspace", "show"));
         Assert.Contains("EndPannel (", s.Do("key Escape", "show"));
     }
