@@ -1,6 +1,7 @@
 // Plain stand-in for the sign-in and leaderboard service's plug-in (the service is not rebuilt):
-// a local player signs in at once, ReportScore keeps each board's best and answers success, and
-// ShowLeaderboardUI prints `leaderboard <id> <score>` per board.
+// a local player signs in at once; once signed in, ReportScore keeps each board's best and answers
+// success, and ShowLeaderboardUI prints `leaderboard <id> <score>` per board; before that,
+// ReportScore answers failure and keeps nothing, and ShowLeaderboardUI shows nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,12 +28,14 @@ namespace GooglePlayGames
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
+            if (!player.authenticated) { callback(false); return; }
             if (!best.TryGetValue(board, out long old) || score > old) best[board] = score;
             callback(true);
         }
 
         public void ShowLeaderboardUI()
         {
+            if (!player.authenticated) return;
             foreach (KeyValuePair<string, long> board in best) Host.Out.WriteLine("leaderboard " + board.Key + " " + board.Value);
         }
 

@@ -108,18 +108,22 @@ public class TitleTests
     }
 
     [Fact]
-    public void WorldRankingSignsInReportsBestScoreAndAchievementsAndShowsTheBoards()
+    public void ReportsFailBeforeSignInAndWorldRankingSignsInReportsBestScoreAndAchievementsAndShowsTheBoards()
     {
         using var s = new Session();
         s.Do("wait 0.1");
         Session.Data.RankingScores[0] = 230;
         Session.Data.AddAchievementData(8);
+        string signedOut = s.Do("tap Add", "tap Show", "show");
+        Assert.DoesNotContain("leaderboard", signedOut);
+        Assert.Matches("GPGSBtnText \\([-0-9]+, 200\\) text=\"fail\"", signedOut);
         string world = s.Do("tap PollButton", "tap WorldRankingButton", "wait 0.5", "show");
         Assert.Contains("leaderboard LEADERBOARD_ID_ACHIEVEMENTS 1", world);
         Assert.Contains("leaderboard LEADERBOARD_ID_BEST_SCORE 230", world);
         Assert.Contains("GPGSText (80, 200) text=\"Add sucess\"", world);
-        string buttons = s.Do("tap Add", "tap Show");
+        string buttons = s.Do("tap Add", "tap Show", "show");
         Assert.Contains("leaderboard LEADERBOARD_ID 230", buttons);
+        Assert.Matches("GPGSBtnText \\([-0-9]+, 200\\) text=\"sucess\"", buttons);
         Assert.Matches("GPGSBtnText \\([-0-9]+, 200\\) text=\"Logined\"", s.Do("tap Login", "show"));
     }
 
