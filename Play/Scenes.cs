@@ -267,9 +267,9 @@ static class Scenes
             Button(name, title, x, 230).Add<GPGSBtn>(b => { b.text1 = gpgsText; b.text1O = gpgsTextO; });
         Button("LoadLevel", title, 60, -230).Add<LoadLevel>(l => l.level = "SchoolInner");
 
-        GameObject[] roads = Enumerable.Range(0, 3).Select(i => Obj("Road", root, 192 * i, -100)).ToArray();
+        GameObject[] roads = Enumerable.Range(0, 3).Select(i => Obj("Road", root, 192 * i, 0)).ToArray();
         foreach (GameObject road in roads) road.Sprite();
-        GameObject walker = Obj("OpeningWalker", root, 0, -80);
+        GameObject walker = Obj("OpeningWalker", root, 0, 20);
         walker.Sprite();
         walker.Animator("RightWalk");
         walker.Add<Opening>(o => { o.Roads = roads; o.randoms = walkers; o.EndPannel = tm.EndPannel; });

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,7 +21,8 @@ public class TitleTests
         Assert.True(File.Exists(Path.Combine(s.Folder, "DataManager.txt")));
         string later = s.Do("wait 7", "show");
         Assert.DoesNotContain("Fade (", later);
-        Assert.Contains("Road (576, -100)", later);
+        Assert.Contains("Road (576, 0)", later);
+        Assert.All(Regex.Matches(later, @"\(Clone\) \([-0-9]+, ([-0-9]+)\)"), m => Assert.Contains(m.Groups[1].Value, new[] { "32", "-64" }));
     }
 
     [Fact]
