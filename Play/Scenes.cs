@@ -449,7 +449,7 @@ static class Scenes
         end.GoTitleButton = PollButton("GoTitleButton", cam, 60, -200).Inactive();
 
         GameObject end0 = Obj("End0", root, 0, 0).Inactive();
-        GameObject particle = Obj("LeavesParticle", end0, 0, 0).Inactive();
+        GameObject particle = Obj("LeavesParticle", cam, 0, 0).Inactive();
         particle.Add<LeavesParticle>(p => { p.Leaves = leaves; p.LeftPosition = new Vector3(-160, 150, 0); p.RightPosition = new Vector3(160, 150, 0); });
         end0.Add<End0>(e =>
         {

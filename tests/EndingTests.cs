@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -50,6 +51,7 @@ public class EndingTests
         Assert.DoesNotContain("SkipButton (", leaves);
         Assert.Contains("sprite=FallRoad", leaves);
         Assert.Contains("text=\"YOU SCORED 0!\\n\\nYOU GET A NEW ACHIEVEMENT!\\n\\n\"", s.Do("wait 5", "show"));
+        Assert.Contains(Regex.Matches(s.Do("wait 15", "show"), @"Leaves\(Clone\) \(([-0-9]+), "), m => Math.Abs(int.Parse(m.Groups[1].Value) - Camera.main.transform.position.x) <= 160);
         Assert.Contains("scene Opening", s.Do("tap GoTitleButton", "show"));
     }
 
