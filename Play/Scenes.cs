@@ -28,6 +28,15 @@ static class Scenes
         return g.Inactive();
     }
 
+    /// <summary>A figure with its sprite and an animator in the given entry state.</summary>
+    static GameObject Animated(string name, GameObject parent, float x, float y, string entry)
+    {
+        GameObject g = Obj(name, parent, x, y);
+        g.Sprite();
+        g.Animator(entry);
+        return g;
+    }
+
     static GameObject Button(string name, GameObject parent, float x, float y, float size = 40)
     {
         GameObject g = Obj(name, parent, x, y).Box(size, size);
@@ -67,10 +76,7 @@ static class Scenes
     {
         foreach (string walker in walkers)
         {
-            GameObject w = Obj(walker, null, 0, 0);
-            w.Sprite();
-            w.Animator("RightWalk");
-            Host.RegisterPrefab("Prefab/" + walker, w);
+            Host.RegisterPrefab("Prefab/" + walker, Animated(walker, null, 0, 0, "RightWalk"));
         }
         GameObject score = Obj("Score", null, 0, 0);
         TextMeshPro scoreText = score.Tmp();
@@ -118,9 +124,7 @@ static class Scenes
         t.LeftTapPosi = new Vector3(-110, -128, 0);
         t.RightTapPosi = new Vector3(-70, -128, 0);
 
-        GameObject hero = Obj("Tutohero", page, -100, 0);
-        hero.Sprite();
-        hero.Animator("RightWalk");
+        GameObject hero = Animated("Tutohero", page, -100, 0, "RightWalk");
         hero.Add<Tutohero>(h =>
         {
             h.tuto0Posi = new Vector3(-40, 0, 0);
@@ -135,9 +139,7 @@ static class Scenes
         t.Man2 = TutoMan("TutoMan2", page, t, 60);
         if (state >= 3)
         {
-            t.Girl = Obj("TutoGirl", page, 30, 0);
-            t.Girl.Sprite();
-            t.Girl.Animator("LeftWalk");
+            t.Girl = Animated("TutoGirl", page, 30, 0, "LeftWalk");
             t.Girl.Add<TutoGirl>(g =>
             {
                 g.myMng = t;
@@ -148,9 +150,7 @@ static class Scenes
         }
         if (state == 4)
         {
-            t.GirlL = Obj("TutoGirlL", page, 60, 0);
-            t.GirlL.Sprite();
-            t.GirlL.Animator("LeftWalk");
+            t.GirlL = Animated("TutoGirlL", page, 60, 0, "LeftWalk");
             t.GirlL.Add<TutoGirlL>(g => { g.tuto = t; g.Cla = Part("TutoLeaderCla", t.GirlL, 0, 30); });
         }
         return page;
@@ -158,9 +158,7 @@ static class Scenes
 
     static GameObject TutoMan(string name, GameObject page, Tutorials t, float x)
     {
-        GameObject m = Obj(name, page, x, 0);
-        m.Sprite();
-        m.Animator("LeftWalk");
+        GameObject m = Animated(name, page, x, 0, "LeftWalk");
         m.Add<TutoMan>(man =>
         {
             man.Tuto = t;
@@ -269,10 +267,7 @@ static class Scenes
 
         GameObject[] roads = Enumerable.Range(0, 3).Select(i => Obj("Road", root, 192 * i, 0)).ToArray();
         foreach (GameObject road in roads) road.Sprite();
-        GameObject walker = Obj("OpeningWalker", root, 0, 20);
-        walker.Sprite();
-        walker.Animator("RightWalk");
-        walker.Add<Opening>(o => { o.Roads = roads; o.randoms = walkers; o.EndPannel = tm.EndPannel; });
+        Animated("OpeningWalker", root, 0, 20, "RightWalk").Add<Opening>(o => { o.Roads = roads; o.randoms = walkers; o.EndPannel = tm.EndPannel; });
     }
 
     static DataManager.ManInfo Info(string name, int score, float speed, float full, float range)
@@ -481,15 +476,8 @@ static class Scenes
     /// <summary>The ending heroine, with her followers behind her as children.</summary>
     static GameObject EndHeroine(GameObject ending, float x, int followers, out GameObject[] men)
     {
-        GameObject hero = Obj("EndHeroine", ending, x, -60);
-        hero.Sprite();
-        hero.Animator("RightWalk");
-        men = Enumerable.Range(1, followers).Select(i => Obj("EndMan", hero, -19 * i, 0)).ToArray();
-        foreach (GameObject man in men)
-        {
-            man.Sprite();
-            man.Animator("CatchedRightWalk");
-        }
+        GameObject hero = Animated("EndHeroine", ending, x, -60, "RightWalk");
+        men = Enumerable.Range(1, followers).Select(i => Animated("EndMan", hero, -19 * i, 0, "CatchedRightWalk")).ToArray();
         return hero;
     }
 
@@ -498,15 +486,9 @@ static class Scenes
     {
         GameObject ending = Obj(name, root, 0, 0).Inactive();
         GameObject hero = EndHeroine(ending, -100, followers, out GameObject[] men);
-        GameObject bearer = Obj("CarpetMan", ending, -17, -60);
-        bearer.Sprite();
-        bearer.Animator("CatchedRightWalk");
-        GameObject back = Obj("CarpetMan", bearer, -160, 0);
-        back.Sprite();
-        back.Animator("CatchedRightWalk");
-        GameObject carpet = Obj("RedCarpet", bearer, -80, -10);
-        carpet.Sprite();
-        carpet.Animator("Walk");
+        GameObject bearer = Animated("CarpetMan", ending, -17, -60, "CatchedRightWalk");
+        GameObject back = Animated("CarpetMan", bearer, -160, 0, "CatchedRightWalk");
+        GameObject carpet = Animated("RedCarpet", bearer, -80, -10, "Walk");
         T script = ending.Add<T>();
         Set(script, "Particles", Obj("Particles", ending, 0, 100).Sprite().gameObject.Inactive());
         Set(script, "Roads", Roads(ending));
