@@ -129,7 +129,7 @@ public class EndingTests
             using var skip = new Session();
             Session.Data.EndNum = number;
             SceneManager.LoadScene("EndingScene");
-            Assert.Contains("text=\"YOU SCORED 0!\\n\\n\"", skip.Do("wait 1", "tap SkipButton", "show"));
+            Assert.Contains("text=\"YOU SCORED 0!\\n\\n\"", skip.Do("wait 0.02", "tap SkipButton", "show"));
         }
     }
 
