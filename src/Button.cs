@@ -39,7 +39,7 @@ public class Button : Singleton<Button>
     public void HoldingArrowT(float time)
     {
         HoldArrowButton = true;
-        StartCoroutine(HoldingArrow(1.0f));
+        StartCoroutine(HoldingArrow(time));
     }
 
     public IEnumerator HoldingArrow(float time)
@@ -133,7 +133,9 @@ public class Button : Singleton<Button>
             {
                 int tcount = Input.touchCount;
                 TouchCount.text = "TouchCount: " + tcount;
-                for (int i = 0; i < tcount; i++)
+                for (int i = tcount; i < thit.Length; i++)
+                    thit[i] = new RaycastHit2D();
+                for (int i = 0; i < tcount && i < touch.Length; i++)
                 {
                     touch[i] = Input.GetTouch(i);
                     tpos[i] = Camera.main.ScreenToWorldPoint(touch[i].position);
@@ -277,7 +279,7 @@ public class Button : Singleton<Button>
                     OneButtoning = false;
                 }
             }
-            else
+            else if (Input.touchCount > 0)
             {
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
                 {

@@ -51,6 +51,10 @@ public class GameTests
         Assert.Equal(Heroine.ActionState.LowerLoveAttack, Session.Heroine.HeroineState);
         s.Do("up");
         Assert.Equal(Heroine.ActionState.Walking, Session.Heroine.HeroineState);
+
+        using var battle = new Session(phone: true);
+        StartBattle(battle);
+        Assert.DoesNotContain("Exception", battle.Logged);
     }
 
     [Fact]

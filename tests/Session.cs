@@ -10,6 +10,7 @@ using Xunit;
 sealed class Session : IDisposable
 {
     readonly StringWriter output = new StringWriter();
+    readonly StringWriter log = new StringWriter();
     readonly bool ownFolder;
     public readonly string Folder;
     public readonly Player Player;
@@ -18,11 +19,14 @@ sealed class Session : IDisposable
     {
         ownFolder = folder == null;
         Folder = folder ?? Path.Combine(Path.GetTempPath(), "play-test-" + Guid.NewGuid().ToString("N"));
-        Player = new Player(output, TextWriter.Null, Folder, phone);
+        Player = new Player(output, log, Folder, phone);
     }
 
     /// <summary>All that was printed since the start.</summary>
     public string Printed { get { return output.ToString(); } }
+
+    /// <summary>All that went to the log since the start.</summary>
+    public string Logged { get { return log.ToString(); } }
 
     /// <summary>Runs the commands; returns what they printed.</summary>
     public string Do(params string[] commands)
