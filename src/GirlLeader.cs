@@ -91,7 +91,7 @@ public class GirlLeader : MonoBehaviour
 	public void RunStart(bool isRight)
 	{
 		StartCoroutine ("CanBoom");
-		StartCoroutine (RunToHeroine (isRight));
+		StartCoroutine ("RunToHeroine", isRight);
 	}
 		
 	public IEnumerator RunToHeroine(bool isRight)
@@ -174,6 +174,7 @@ public class GirlLeader : MonoBehaviour
 	public void FadeAway()
 	{
 		GetComponent<BoxCollider2D>().enabled = false;
+		StopCoroutine ("RunToHeroine");
 		Singleton<SoundManager>.GetInstance.SoundOncePlay (Singleton<SoundManager>.GetInstance.explosionClip);
 		Instantiate (Resources.Load ("Prefab/ExplosionAni") as GameObject, transform.position, transform.rotation);
 
@@ -188,6 +189,7 @@ public class GirlLeader : MonoBehaviour
 		{
 			StartCoroutine (FadeAwayMotion (1));
 		}
+		StartCoroutine (FadeOut ());
 	}
 
 	public IEnumerator FadeAwayMotion(int IsLeft)
@@ -208,6 +210,7 @@ public class GirlLeader : MonoBehaviour
 			if (Singleton<GameManager>.GetInstance.FeverMode)
 			{
 				StopCoroutine ("CanBoom");
+				running = false;
 				FadeAway ();
 			}
 			else 
