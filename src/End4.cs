@@ -112,6 +112,7 @@ public class End4 : MonoBehaviour
         Heroine.GetComponent<Animator>().SetBool("Idle", false);
         Heroine.GetComponent<Animator>().SetBool("Smile", false);
         RedCarpet.GetComponent<Animator>().SetBool("Idle", false);
+        SmileToRightWalk();
         // Stopping by name works because Start launched Ending with a string.
         StopCoroutine("Ending");
         StartCoroutine(Walking(false));

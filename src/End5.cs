@@ -111,6 +111,7 @@ public class End5 : MonoBehaviour
 		Heroine.GetComponent<Animator> ().SetBool ("Smile", false);
 
 		RedCarpet.GetComponent<Animator> ().SetBool ("Idle", false);
+		SmileToRightWalk ();
 
 		StopCoroutine ("Ending");
 		StartCoroutine (Walking (false));
