@@ -7,7 +7,7 @@ public class LoadLevel : MonoBehaviour {
     void OnMouseDown()
     {
         Debug.Log("Load");
-        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(level);
     }
 
 	// Use this for initialization

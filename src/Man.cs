@@ -140,7 +140,7 @@ public class Man : MonoBehaviour {
 				for(int i = 0;i<CompeteGirlList.Count;i++){
 					
 					if(!CompeteGirlList[i]){
-						CompeteGirlList = null;
+						CompeteGirlList.Clear();
 
 						Allnull = true;
 					}

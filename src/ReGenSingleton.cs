@@ -165,7 +165,7 @@ public class ReGenSingleton : Singleton<ReGenSingleton>
         List<RegenInfo> F = new List<RegenInfo>();
         for(int i = 0; i < objectList.Count; i++)
         {
-            GenWaitList.Add(new RegenInfo(0, SceneManager.GetActiveScene().name, "Prefab/" + objectList[i].name.Replace("(Clone)",string.Empty), objectList[i].transform.position));
+            GenWaitList.Insert(0, new RegenInfo(0, SceneManager.GetActiveScene().name, "Prefab/" + objectList[i].name.Replace("(Clone)",string.Empty), objectList[i].transform.position));
         }
         return F;
     }
