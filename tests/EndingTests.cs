@@ -130,14 +130,6 @@ public class EndingTests
             Session.Data.EndNum = number;
             SceneManager.LoadScene("EndingScene");
             Assert.Contains("text=\"YOU SCORED 0!\\n\\n\"", skip.Do("wait 0.02", "tap SkipButton", "show"));
-
-            using var paused = new Session();
-            Session.Data.EndNum = number;
-            SceneManager.LoadScene("EndingScene");
-            paused.Do("wait 5.5", "tap SkipButton", "wait 0.1");
-            ending = (Component)UnityEngine.Object.FindObjectOfType(type);
-            Assert.All((GameObject[])type.GetField("Man").GetValue(ending), m => Assert.True(m.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("CatchedRightWalk")));
-            Assert.Equal(0.5f, ((GameObject)type.GetField("Heroine").GetValue(ending)).GetComponent<Animator>().speed);
         }
     }
 

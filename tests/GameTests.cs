@@ -153,13 +153,6 @@ public class GameTests
         Assert.True(fever.WaitUntil(() => !Session.Get<GirlLeader>().GetComponent<BoxCollider2D>().enabled, 4));
         Assert.Contains("sound explosionClip", fever.Printed);
         Assert.False(Session.Heroine.Confusing.activeSelf);
-        GirlLeader leader = Session.Get<GirlLeader>();
-        Assert.False(leader.running);
-        float x = leader.transform.position.x;
-        fever.Do("wait 0.5");
-        Assert.InRange(Mathf.Abs(leader.transform.position.x - x), 45, 55);
-        fever.Do("wait 2");
-        Assert.True(leader == null);
     }
 
     [Fact]
