@@ -174,6 +174,7 @@ public class GirlLeader : MonoBehaviour
 	public void FadeAway()
 	{
 		GetComponent<BoxCollider2D>().enabled = false;
+		running = false;
 		StopCoroutine ("RunToHeroine");
 		Singleton<SoundManager>.GetInstance.SoundOncePlay (Singleton<SoundManager>.GetInstance.explosionClip);
 		Instantiate (Resources.Load ("Prefab/ExplosionAni") as GameObject, transform.position, transform.rotation);
@@ -210,7 +211,6 @@ public class GirlLeader : MonoBehaviour
 			if (Singleton<GameManager>.GetInstance.FeverMode)
 			{
 				StopCoroutine ("CanBoom");
-				running = false;
 				FadeAway ();
 			}
 			else 
