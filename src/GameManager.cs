@@ -397,7 +397,7 @@ public class GameManager : Singleton<GameManager>
     {
         float speed = 16;
         float timer = 0;
-        GameObject ScoreUp = Instantiate(Resources.Load("Prefab/Score") as GameObject, SPosi, transform.rotation) as GameObject;
+        GameObject ScoreUp = Instantiate(Resources.Load("Prefab/Score") as GameObject, SPosi, transform.rotation);
         ScoreUp ScoreUpS = ScoreUp.GetComponent<ScoreUp>();
         ScoreUpS.SetText(Score + "");
         while (true)

@@ -311,7 +311,7 @@ public class Heroine : MonoBehaviour
         float timer = 0;
 
 
-        GameObject ScoreUp = Instantiate(Resources.Load("Prefab/Score") as GameObject, transform.position, transform.rotation) as GameObject;
+        GameObject ScoreUp = Instantiate(Resources.Load("Prefab/Score") as GameObject, transform.position, transform.rotation);
 
         ScoreUp ScoreUpS = ScoreUp.GetComponent<ScoreUp>();
 

@@ -10,8 +10,8 @@ public class LeavesParticle : MonoBehaviour
 
 	// Use this for initialization
 	void Start () {
-		LeftPosition += new Vector3 (0, (int)(Singleton<DataManager>.GetInstance.admobHeight / 2),0);
-		RightPosition += new Vector3 (0, (int)(Singleton<DataManager>.GetInstance.admobHeight / 2),0);
+		LeftPosition += new Vector3 (0, Singleton<DataManager>.GetInstance.admobHeight / 2,0);
+		RightPosition += new Vector3 (0, Singleton<DataManager>.GetInstance.admobHeight / 2,0);
 		StartCoroutine("Regener");
 
 	}

@@ -278,9 +278,9 @@ public class Man : MonoBehaviour {
 
 			if((Vector3.Distance(LoveGageImage.transform.position, Leader.transform.position + new Vector3(2,-7,0)) <= 2) && LIA.GetCurrentAnimatorStateInfo(0).IsName("ShockEnd")){
 				if(Leader == Heroine){
-					Singleton<GameManager>.GetInstance.heroine.GetComponent<global::Heroine>().AddMan(gameObject);
+					Singleton<GameManager>.GetInstance.heroine.GetComponent<Heroine>().AddMan(gameObject);
 					Singleton<GameManager>.GetInstance.FeverHeartUp();
-					Heroine.GetComponent<global::Heroine>().GetScoreStart(manScore);
+					Heroine.GetComponent<Heroine>().GetScoreStart(manScore);
 
 					Singleton<GameManager>.GetInstance.ManCountUp(name);
 				}

@@ -32,7 +32,7 @@ public class ReGenSingleton : Singleton<ReGenSingleton>
         {
             GenWaitList.Add(new RegenInfo(float.Parse(SplitToString[i]),
                 SplitToString[i + 1], "Prefab/" + SplitToString[i + 2],
-                new UnityEngine.Vector3(float.Parse(SplitToString[i + 3]),
+                new Vector3(float.Parse(SplitToString[i + 3]),
                 float.Parse(SplitToString[i + 4]),
                 float.Parse(SplitToString[i + 5]))));
         }
@@ -84,7 +84,7 @@ public class ReGenSingleton : Singleton<ReGenSingleton>
     }
     public void GenTheObject(RegenInfo GenInfo)
     {
-        GenObject = Instantiate(Resources.Load(GenInfo.PrefabRoute) as GameObject,GenInfo.Position, transform.rotation) as GameObject;
+        GenObject = Instantiate(Resources.Load(GenInfo.PrefabRoute) as GameObject,GenInfo.Position, transform.rotation);
     }
     public void AddGenFList(RegenInfo Add)
     {

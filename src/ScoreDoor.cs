@@ -50,7 +50,7 @@ public class ScoreDoor : MonoBehaviour {
 
 		Color ScoreColor = new Color(1,1,1,1);
 		GameObject ScoreUp = Instantiate(Resources.Load("Prefab/Score") as GameObject,transform.position,transform.rotation);
-		global::ScoreUp ScoreUpS = ScoreUp.GetComponent<global::ScoreUp>();
+		ScoreUp ScoreUpS = ScoreUp.GetComponent<ScoreUp>();
 		ScoreUpS.SetText(Score+"");
 		if(isCombo)
 		{

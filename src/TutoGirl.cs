@@ -36,7 +36,7 @@ public class TutoGirl : MonoBehaviour
     public IEnumerator LoseMotion(int IsLeft)
     {
         Singleton<SoundManager>.GetInstance.Explosion();
-        GameObject exp = Instantiate(Resources.Load("Prefab/ExplosionAni") as GameObject, transform.position, transform.rotation) as GameObject;
+        GameObject exp = Instantiate(Resources.Load("Prefab/ExplosionAni") as GameObject, transform.position, transform.rotation);
         exp.GetComponent<SpriteRenderer>().sortingOrder = 5;
         exp.transform.parent = myMng.gameObject.transform;
 

@@ -168,7 +168,7 @@ public class TutoMan : MonoBehaviour
     public IEnumerator LoseMotion()
     {
         Singleton<SoundManager>.GetInstance.Explosion();
-        GameObject exp = Instantiate(Resources.Load("Prefab/ExplosionAni") as GameObject, transform.position, transform.rotation) as GameObject;
+        GameObject exp = Instantiate(Resources.Load("Prefab/ExplosionAni") as GameObject, transform.position, transform.rotation);
         exp.GetComponent<SpriteRenderer>().sortingOrder = 5;
         exp.transform.parent = Tuto.transform;
         while (true)

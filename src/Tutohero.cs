@@ -118,7 +118,7 @@ public class Tutohero : MonoBehaviour
     IEnumerator LoseStun()
     {
         Singleton<SoundManager>.GetInstance.SoundOncePlay(Singleton<SoundManager>.GetInstance.hitClip);
-        GameObject exp = Instantiate(Resources.Load("Prefab/ExplosionAni") as GameObject, transform.position, transform.rotation) as GameObject;
+        GameObject exp = Instantiate(Resources.Load("Prefab/ExplosionAni") as GameObject, transform.position, transform.rotation);
         exp.transform.parent = myMng.transform;
         Confusing.SetActive(true);
         myAni.SetBool("Confusing", true);

@@ -37,13 +37,13 @@ public class TutorialManager : Singleton<TutorialManager>
 
     IEnumerator Test(int tutoN)
     {
-        PlayTuto = Instantiate(Tutos[tutoN - 1], transform.position, transform.rotation) as GameObject;
+        PlayTuto = Instantiate(Tutos[tutoN - 1], transform.position, transform.rotation);
         PlayTuto.transform.parent = this.gameObject.transform;
         while (true)
         {
             if (!PlayTuto)
             {
-                PlayTuto = Instantiate(Tutos[tutoN - 1], transform.position, transform.rotation) as GameObject;
+                PlayTuto = Instantiate(Tutos[tutoN - 1], transform.position, transform.rotation);
                 PlayTuto.transform.parent = this.gameObject.transform;
             }
             yield return null;
@@ -56,7 +56,7 @@ public class TutorialManager : Singleton<TutorialManager>
         {
             Destroy(PlayTuto);
         }
-        PlayTuto = Instantiate(Tutos[tutoN - 1], transform.position, transform.rotation) as GameObject;
+        PlayTuto = Instantiate(Tutos[tutoN - 1], transform.position, transform.rotation);
         PlayTuto.transform.parent = this.gameObject.transform;
         PlayTuto.transform.localScale = new Vector3(1, 1, 1);
         PlayTuto.SetActive(true);
