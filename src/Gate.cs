@@ -23,16 +23,16 @@ public class Gate : MonoBehaviour {
     		StartCoroutine(Select());
     	}
     	else if(col.tag == "Man" && Singleton<GameManager>.GetInstance.floor != 4 && GoingUpper){
-			int a = -1;
+			int dir = -1;
 			if(isRight){
 				if(transform.position.x - col.transform.position.x > 0){
-					a = 1;
-					col.GetComponent<Man>().Mapping(IsUpper,a);
+					dir = 1;
+					col.GetComponent<Man>().Mapping(IsUpper,dir);
 				}
 			}
 			else{
 				if(transform.position.x - col.transform.position.x < 0){
-					col.GetComponent<Man>().Mapping(IsUpper,a);
+					col.GetComponent<Man>().Mapping(IsUpper,dir);
 				}
 			}
 			

@@ -32,20 +32,20 @@ public class ScreenSet : MonoBehaviour
             int width = widthh;
             int height = heightt + DataManager.GetInstance.admobHeight;
 
-            int temp0 = widthh;
-            int temp = heightt + DataManager.GetInstance.admobHeight;
+            int fitWidth = widthh;
+            int fitHeight = heightt + DataManager.GetInstance.admobHeight;
 
             
 
             // These count how many whole copies of the base size fit on each axis, never below 1.
             // The smaller count scales both axes to keep the aspect. For example, 320x530 on a
             // 1080x1920 screen gives 3 and 3, so the resolution is 960x1590.
-            int num0 = 1;
-            int num1 = 1;
+            int widthCount = 1;
+            int heightCount = 1;
             
             while (true)
             {
-                if(temp0 + width > Screen.width)
+                if(fitWidth + width > Screen.width)
                 {
 
                     break;
@@ -53,41 +53,41 @@ public class ScreenSet : MonoBehaviour
                 else
                 {
 
-                    temp0 += width;
+                    fitWidth += width;
 
 
-                    num0++;
+                    widthCount++;
                 }
             }
             while (true)
             {
-                if (temp + height > Screen.height)
+                if (fitHeight + height > Screen.height)
                 {
                     break;
                   }
                 else
                 {
-                    temp += height;
+                    fitHeight += height;
 
       
-                    num1++;
+                    heightCount++;
                 }
             }
 
-            if(num0 == num1)
+            if(widthCount == heightCount)
             {
 
-                Screen.SetResolution(temp0, temp, isfull, hzz);
+                Screen.SetResolution(fitWidth, fitHeight, isfull, hzz);
             }
-            else if(num0 > num1)
+            else if(widthCount > heightCount)
             {
             
-                Screen.SetResolution(width * num1, temp, isfull, hzz);
+                Screen.SetResolution(width * heightCount, fitHeight, isfull, hzz);
             }
             else
             {
         
-                Screen.SetResolution(temp0, height * num0, isfull, hzz);
+                Screen.SetResolution(fitWidth, height * widthCount, isfull, hzz);
             }
 
         }
