@@ -48,13 +48,11 @@ public class End0 : MonoBehaviour
 
     public IEnumerator Walking()
     {
-        float Timer = 0;
         float speed = 25f;
 
         // This loop never ends; it runs until the object is destroyed or its coroutines stop.
         while (true)
         {
-            Timer += Time.deltaTime;
             Heroine.transform.position += new Vector3(speed * Time.deltaTime, 0, 0);
             // Three 192-wide roads leapfrog. Once she passes a road's right end, it jumps 576
             // ahead: a road at 0 moves to 576 when she reaches 192. This needs at least three

@@ -74,12 +74,10 @@ public class End1 : MonoBehaviour
 
     public IEnumerator Walking(bool Limit)
     {
-        float Timer = 0;
         float speed = 25f;
 
         while (true)
         {
-            Timer += Time.deltaTime;
             Heroine.transform.position += new Vector3(speed * Time.deltaTime, 0, 0);
             // The roads leapfrog: a road whose right end (x + 192) she has passed jumps 576 ahead.
             // This needs three roads.

@@ -51,12 +51,10 @@ public class End4 : MonoBehaviour
 
     public IEnumerator Walking(bool Limit)
     {
-        float Timer = 0;
         float speed = 25f;
 
         while (true)
         {
-            Timer += Time.deltaTime;
             Heroine.transform.position += new Vector3(speed * Time.deltaTime, 0, 0);
             // Only CarpetMan[0] moves, by the same step as the heroine. CarpetMan must not be
             // empty.

@@ -49,13 +49,10 @@ public class End5 : MonoBehaviour
 
 	public IEnumerator Walking(bool Limit)
 	{
-		float Timer = 0;
 		float speed = 25f;
 
 		while (true) 
 		{
-			Timer += Time.deltaTime;
-
 			Heroine.transform.position += new Vector3 (speed * Time.deltaTime, 0, 0);
 			CarpetMan [0].transform.position += new Vector3 (speed * Time.deltaTime, 0, 0);
 

@@ -302,7 +302,6 @@ public class Man : MonoBehaviour {
 		while(true){
 			float step = ManGoSpeed * Time.deltaTime;
 			if(Leader!=null){
-				float Yposi = transform.position.y;
 				Vector3 TargetPosi;
 				if(Leader.GetComponent<Animator>().GetBool("LeftWalk")){
 					TargetPosi = Leader.transform.position + new Vector3(1,0,0) * (CatchedIndex+1) * 19;

@@ -44,7 +44,6 @@ public class ReGenSingleton : Singleton<ReGenSingleton>
         {
             if (GenWaitList.Count >0 )
             {
-                int i = 0;
                 while (true)
                 {
                     if (GenWaitList[0].Time <= GameManager.GetInstance.clockTime)
@@ -58,7 +57,6 @@ public class ReGenSingleton : Singleton<ReGenSingleton>
                     }
                     else
                         break;
-                    i++;
                 }
             }
             string F1 = string.Empty;

@@ -130,7 +130,6 @@ public class TutoMan : MonoBehaviour
             float step = ManGoSpeed * Time.deltaTime; 
             if (Leader != null)
             {
-                float Yposi = transform.position.y;
                 Vector3 TargetPosi;
 
                 if(Leader.GetComponent<Animator>().GetBool("LeftWalk"))

@@ -267,8 +267,6 @@ public class Tutorials : MonoBehaviour
 
         bool Phase1 = true;
         bool Phase2 = true;
-        bool Phase3 = true;
-        bool Phase4 = true;
 
         var heroineS = heroine.GetComponent<Tutohero>();
         var man1S = Man1.GetComponent<TutoMan>();
