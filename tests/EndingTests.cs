@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Job 19, the ending scene, and job 20, the saved data.</summary>
+/// <summary>The ending scene, and the saved data.</summary>
 public class EndingTests
 {
     static string Scene { get { return SceneManager.GetActiveScene().name; } }

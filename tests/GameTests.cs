@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 9 to 18: the game scene, reached from Play's start.</summary>
+/// <summary>The game scene, reached from Play's start.</summary>
 public class GameTests
 {
     static float X { get { return Session.Heroine.transform.position.x; } }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 1 to 8: the title scene, from Play's start.</summary>
+/// <summary>The title scene, from Play's start.</summary>
 public class TitleTests
 {
     [Fact]
