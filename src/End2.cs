@@ -103,13 +103,6 @@ public class End2 : MonoBehaviour
         Heroine.transform.position = new Vector3(0, Heroine.transform.position.y, 0);
         // The heroine is now at x 0, so the bearer is placed at x 83.
         CarpetMan[0].transform.position = new Vector3(Heroine.transform.position.x + 83, CarpetMan[0].transform.position.y, 0);
-        for (int i = 0; i < CarpetMan.Length; i++)
-        {
-            CarpetMan[i].GetComponent<Animator>().SetBool("LoveIdle", false);
-        }
-        Heroine.GetComponent<Animator>().SetBool("Idle", false);
-        Heroine.GetComponent<Animator>().SetBool("Smile", false);
-        RedCarpet.GetComponent<Animator>().SetBool("Idle", false);
         SmileToRightWalk();
         // Stopping by name works because Start launched Ending with a string.
         StopCoroutine("Ending");

@@ -98,16 +98,6 @@ public class End5 : MonoBehaviour
 		EndManager.Closing (true);
 		Heroine.transform.position =  new Vector3 (0, Heroine.transform.position.y, 0);
 		CarpetMan [0].transform.position = new Vector3 (Heroine.transform.position.x + 83, CarpetMan [0].transform.position.y, 0);
-
-		for(int i = 0; i < CarpetMan.Length; i++)
-		{
-			CarpetMan[i].GetComponent<Animator> ().SetBool ("LoveIdle", false);
-		}
-
-		Heroine.GetComponent<Animator> ().SetBool ("Idle", false);
-		Heroine.GetComponent<Animator> ().SetBool ("Smile", false);
-
-		RedCarpet.GetComponent<Animator> ().SetBool ("Idle", false);
 		SmileToRightWalk ();
 
 		StopCoroutine ("Ending");

@@ -145,7 +145,6 @@ public class GirlLeader : MonoBehaviour
 				{
 					Cla.SetActive (false);
 				}
-				running = false;
 
 				FadeAway();
 				yield break;
